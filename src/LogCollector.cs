@@ -1,0 +1,199 @@
+using UnityEngine;
+using System.IO;
+using System.Text;
+using System;
+using UnityEngine.UI;
+
+/// <summary>
+/// Collects every Unity log message of this session and keeps up to five earlier sessions as
+/// numbered text files in persistentDataPath/Logs.
+/// </summary>
+public class LogCollector : MonoBehaviour {
+
+    public static LogCollector Instance;
+
+    private StringBuilder log;
+    private string time;
+    private readonly string FOLDERNAME = "/Logs/";
+    private readonly string SEPPARATOR = "==========";
+    private readonly string DATETIMEFORMAT = "dd-MM-yyyy h:mm";
+    private readonly string SESSIONENDEDON = "SESSION ENDED ON ";
+    private readonly string TEXTEXTENSION = ".txt";
+    private readonly string LOGNAME = "Log ";
+    private string applicationDataPath = string.Empty;
+    private bool doNotCreateLogFirstTime = true;
+
+    void Awake()
+    {
+        // The last instance created becomes the shared one.
+        Instance = this;
+
+        PrepareStringBuilderForLogging();
+
+        ChoseApplicationDataPath();
+
+        CreateLogFolder();
+
+        StartLoggingCallbacks();
+    }
+
+    void PrepareStringBuilderForLogging()
+    {
+        time = DateTime.Now.ToString(DATETIMEFORMAT);
+
+        log = new StringBuilder();
+        log.Append(SEPPARATOR + "SESSION STARTED ON " + time + SEPPARATOR + Environment.NewLine);
+    }
+
+    void ChoseApplicationDataPath()
+    {
+        applicationDataPath = Application.persistentDataPath;
+    }
+
+    void CreateLogFolder()
+    {
+        if (!Directory.Exists(applicationDataPath + FOLDERNAME))
+            Directory.CreateDirectory(applicationDataPath + FOLDERNAME);
+    }
+
+    void StartLoggingCallbacks()
+    {
+        Application.logMessageReceived += handleLog;
+    }
+
+    /// <summary>
+    /// Exceptions get their message on its own line without the type prefix; every entry is
+    /// followed by its stack trace.
+    /// </summary>
+    void handleLog(string logString, string stackTrace, LogType logType)
+    {
+        //this condition is needed because stackTrace has only exception in Trace.
+        //But Exception message is logged on logging, too.
+        if(logType != LogType.Exception)
+            log.AppendFormat("{0}: {1}", logType.ToString(), logString);
+        else
+            log.AppendLine(logString);
+        
+        log.AppendLine(stackTrace);
+    }
+
+    public byte[] CalculateBytes()
+    {
+        // ASCII turns non-ASCII characters into question marks.
+        byte[] bytes = Encoding.ASCII.GetBytes(BuildLog());
+
+        return bytes;
+    }
+
+    /// <summary>
+    /// Recreates the folder right after deleting it so later writes and reads still find it.
+    /// </summary>
+    public void DeleteLogFolder()
+    {
+        Directory.Delete(applicationDataPath + FOLDERNAME, true);
+
+        CreateLogFolder();
+    }
+
+    /// <summary>
+    /// Joins saved session files in directory order, then appends the current session with its end
+    /// marker.
+    /// </summary>
+    string BuildLog()
+    {
+        string[] logsPaths = Directory.GetFiles(applicationDataPath + FOLDERNAME, "*" + TEXTEXTENSION);
+        int logsCount = logsPaths.Length;
+        StringBuilder logsBuild = new StringBuilder();
+
+        if (logsCount > 0)
+        {
+            for(int i = 0; i < logsCount; i++)
+            {
+                if(i == 0)
+                    logsBuild.Append(File.ReadAllText(logsPaths[i]));
+                else
+                    logsBuild.Append(File.ReadAllText(logsPaths[i]));    
+            }
+
+            //InsertSessionEnded inserts session ended in current log
+            log = InsertSessionEnded(log);
+            //After we inserted session ended to the current log, we need to append it to the rest of the logs
+            logsBuild.Append(log.ToString());
+
+            return logsBuild.ToString();
+        }
+        else
+        {
+            //if there is no other logs, log is only current session log
+            log = InsertSessionEnded(log);
+
+            return log.ToString();
+        }
+    }
+
+    StringBuilder InsertSessionEnded(StringBuilder stringBuilder)
+    {
+        time = DateTime.Now.ToString(DATETIMEFORMAT);
+        // Inserts before the last character, which is the trailing newline of the last entry; with
+        // an empty builder this index would be negative.
+        stringBuilder.Insert(log.Length - 1, SEPPARATOR + SESSIONENDEDON + time + SEPPARATOR);
+        return stringBuilder;
+    }
+
+    /// <summary>
+    /// The first call is skipped, and pauses caused by an interstitial or reward video do not write
+    /// a file.
+    /// </summary>
+    void OnApplicationPause(bool pauseStatus)
+    {
+        if(!GeneralSettings.interstitialShown && !GeneralSettings.isRewardVideoClicked && !doNotCreateLogFirstTime)
+        {
+            string[] logsPaths = Directory.GetFiles(applicationDataPath + FOLDERNAME, "*" + TEXTEXTENSION);
+            int logNumber = GetLogNumber(logsPaths);
+            WriteLogText(logNumber, logsPaths);
+        }
+
+        if(doNotCreateLogFirstTime)
+            doNotCreateLogFirstTime = false;
+    }
+
+    /// <summary>
+    /// Takes the number from the last file name, as in "Log 07.txt" giving 7; names must keep the
+    /// "Log N.txt" form or int.Parse throws.
+    /// </summary>
+    int GetLogNumber(string[] logsPaths)
+    {
+        int logsLenght = logsPaths.Length;
+        int logNumber;
+
+        if (logsLenght > 0)
+            logNumber = int.Parse(Path.GetFileName(logsPaths[logsLenght - 1]).Split(' ')[1].Replace(TEXTEXTENSION, string.Empty));
+        else
+            logNumber = 0;
+
+        return logNumber;
+    }
+
+    void WriteLogText(int logNumber, string[] logsPaths)
+    {
+        int logsLenght = logsPaths.Length;
+        string zero = "0";
+
+        // Pads with a zero below 10 so names sort in order, as "Log 09" then "Log 10".
+        if (logNumber >= 9)
+            zero = string.Empty;
+
+        //InsertSessionEnded inserts session ended in current log
+        log = InsertSessionEnded(log);
+
+        // At five or more files the oldest in directory order is deleted before writing the new
+        // one.
+        if (logsLenght < 5)
+            File.WriteAllText(applicationDataPath + FOLDERNAME + LOGNAME + zero + (logNumber + 1) + TEXTEXTENSION, log.ToString());
+        else
+        {
+            File.Delete(logsPaths[0]);
+            File.WriteAllText(applicationDataPath + FOLDERNAME + LOGNAME + zero + (logNumber + 1) + TEXTEXTENSION, log.ToString());
+        }
+    }
+}
