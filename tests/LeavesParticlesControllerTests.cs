@@ -39,7 +39,7 @@ public class LeavesParticlesControllerTests
         Play.Seconds(1.3f);
         Assert.True(particles.isPlaying);
         particles.Stop();
-        Play.Seconds(1f);
+        Play.Seconds(1.2f);
         Assert.True(particles.isPlaying);
     }
 }

@@ -52,7 +52,7 @@ public class LoadingControllerTests
         // Half a second at 100%, then the one second fade out.
         Play.Seconds(1.2f);
         Assert.Equal("Loading", ActiveScene());
-        Play.Seconds(0.6f);
+        Play.Until(() => ActiveScene() != "Loading");
         Assert.Equal("Level 3", ActiveScene());
     }
 

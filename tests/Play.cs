@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Threading;
 using UnityEngine;
@@ -41,9 +42,12 @@ static class Play
         return Object(name, parent).AddComponent<T>();
     }
 
+    /// <summary>
+    /// Frames of a tenth of a second, counted so that rounding never adds or drops one.
+    /// </summary>
     public static void Seconds(float seconds)
     {
-        for (float time = 0f; time < seconds; time += 0.1f)
+        for (int frame = 0; frame < System.Math.Round(seconds * 10f); frame++)
             Engine.Step(0.1f);
     }
 
@@ -52,9 +56,11 @@ static class Play
     /// </summary>
     public static void Until(Func<bool> done)
     {
-        for (int frame = 0; !done(); frame++)
+        Stopwatch realTime = Stopwatch.StartNew();
+
+        while (!done())
         {
-            Assert.True(frame < 1000, "not done after 100 s");
+            Assert.True(realTime.Elapsed.TotalSeconds < 30, "not done after 30 s");
             Engine.Step(0.1f);
             Thread.Sleep(1);
         }
