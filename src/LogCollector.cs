@@ -96,12 +96,13 @@ public class LogCollector : MonoBehaviour {
     }
 
     /// <summary>
-    /// Joins saved session files in directory order, then appends the current session with its end
+    /// Joins saved session files in number order, then appends the current session with its end
     /// marker.
     /// </summary>
     string BuildLog()
     {
         string[] logsPaths = Directory.GetFiles(applicationDataPath + FOLDERNAME, "*" + TEXTEXTENSION);
+        Array.Sort(logsPaths, CompareLogNumbers);
         int logsCount = logsPaths.Length;
         StringBuilder logsBuild = new StringBuilder();
 
@@ -115,19 +116,19 @@ public class LogCollector : MonoBehaviour {
                     logsBuild.Append(File.ReadAllText(logsPaths[i]));    
             }
 
-            //InsertSessionEnded inserts session ended in current log
-            log = InsertSessionEnded(log);
-            //After we inserted session ended to the current log, we need to append it to the rest of the logs
-            logsBuild.Append(log.ToString());
+            //InsertSessionEnded inserts session ended in a copy of the current log
+            StringBuilder endedLog = InsertSessionEnded(new StringBuilder(log.ToString()));
+            //After we inserted session ended to the copy, we need to append it to the rest of the logs
+            logsBuild.Append(endedLog.ToString());
 
             return logsBuild.ToString();
         }
         else
         {
             //if there is no other logs, log is only current session log
-            log = InsertSessionEnded(log);
+            StringBuilder endedLog = InsertSessionEnded(new StringBuilder(log.ToString()));
 
-            return log.ToString();
+            return endedLog.ToString();
         }
     }
 
@@ -141,14 +142,15 @@ public class LogCollector : MonoBehaviour {
     }
 
     /// <summary>
-    /// The first call is skipped, and pauses caused by an interstitial or reward video do not write
-    /// a file.
+    /// The first call is skipped, resuming writes nothing, and pauses caused by an interstitial or
+    /// reward video do not write a file.
     /// </summary>
     void OnApplicationPause(bool pauseStatus)
     {
-        if(!GeneralSettings.interstitialShown && !GeneralSettings.isRewardVideoClicked && !doNotCreateLogFirstTime)
+        if(pauseStatus && !GeneralSettings.interstitialShown && !GeneralSettings.isRewardVideoClicked && !doNotCreateLogFirstTime)
         {
             string[] logsPaths = Directory.GetFiles(applicationDataPath + FOLDERNAME, "*" + TEXTEXTENSION);
+            Array.Sort(logsPaths, CompareLogNumbers);
             int logNumber = GetLogNumber(logsPaths);
             WriteLogText(logNumber, logsPaths);
         }
@@ -183,17 +185,28 @@ public class LogCollector : MonoBehaviour {
         if (logNumber >= 9)
             zero = string.Empty;
 
-        //InsertSessionEnded inserts session ended in current log
-        log = InsertSessionEnded(log);
+        //InsertSessionEnded inserts session ended in a copy of the current log
+        StringBuilder endedLog = InsertSessionEnded(new StringBuilder(log.ToString()));
 
-        // At five or more files the oldest in directory order is deleted before writing the new
-        // one.
+        // At five or more files the oldest in number order is deleted before writing the new one.
         if (logsLenght < 5)
-            File.WriteAllText(applicationDataPath + FOLDERNAME + LOGNAME + zero + (logNumber + 1) + TEXTEXTENSION, log.ToString());
+            File.WriteAllText(applicationDataPath + FOLDERNAME + LOGNAME + zero + (logNumber + 1) + TEXTEXTENSION, endedLog.ToString());
         else
         {
             File.Delete(logsPaths[0]);
-            File.WriteAllText(applicationDataPath + FOLDERNAME + LOGNAME + zero + (logNumber + 1) + TEXTEXTENSION, log.ToString());
+            File.WriteAllText(applicationDataPath + FOLDERNAME + LOGNAME + zero + (logNumber + 1) + TEXTEXTENSION, endedLog.ToString());
         }
+    }
+
+    /// <summary>
+    /// Orders "Log N.txt" paths by N whatever order the directory lists them in: numbers are padded
+    /// to two digits, so a longer name holds a larger number.
+    /// </summary>
+    int CompareLogNumbers(string firstPath, string secondPath)
+    {
+        if (firstPath.Length != secondPath.Length)
+            return firstPath.Length.CompareTo(secondPath.Length);
+
+        return string.CompareOrdinal(firstPath, secondPath);
     }
 }

@@ -50,6 +50,8 @@ public class NativeAdClass : MonoBehaviour {
                 // Registers the object for impressions once per enable, not on every tick.
                 if(!isGameObjectRegisteredForImpression)
                 {
+                    // Drops a cross-promo store link shown before the ad arrived.
+                    callToActionButton.onClick.RemoveAllListeners();
                     BannerAndInterstital.Instance.nativeAd.RegisterGameObjectForImpression(gameObject, new Button[] { callToActionButton });
                     BannerAndInterstital.Instance.nativeAd.ExternalLogImpression();
                     isGameObjectRegisteredForImpression = !isGameObjectRegisteredForImpression;

@@ -60,7 +60,8 @@ public class RateUs : MonoBehaviour
 
     public void ClickOnExitRateUs()
     {
-        CloseRateUsWindow();
+        // Nothing locked the buttons here, so the window closes without the unlock.
+        RemindMeLater();
     }
 
 	public void CloseRateUsWindow()

@@ -1,4 +1,6 @@
+using System;
 using System.IO;
+using System.Linq;
 using System.Text;
 using UnityEngine;
 using Xunit;
@@ -28,15 +30,38 @@ public class LogCollectorTests
 
         Engine.Pause(true);
         Assert.Equal(new[] { LogFolder() + "Log 01.txt" }, Directory.GetFiles(LogFolder()));
+        Engine.Pause(false);
+        Assert.Single(Directory.GetFiles(LogFolder()));
 
         GeneralSettings.interstitialShown = true;
+        Engine.Pause(true);
         Engine.Pause(false);
         GeneralSettings.interstitialShown = false;
         Assert.Single(Directory.GetFiles(LogFolder()));
 
-        for (int pause = 0; pause < 6; pause++)
+        for (int pause = 0; pause < 10; pause++)
             Engine.Pause(pause % 2 == 0);
-        Assert.InRange(Directory.GetFiles(LogFolder()).Length, 1, 5);
+        Assert.Equal(new[] { "Log 02.txt", "Log 03.txt", "Log 04.txt", "Log 05.txt", "Log 06.txt" }, Names());
+    }
+
+    [Fact]
+    public void NumbersPast99KeepTheirOrderWhateverTheListing()
+    {
+        LogCollector collector = Collector();
+
+        foreach (int number in new[] { 100, 96, 98, 97, 99 })
+            File.WriteAllText(LogFolder() + "Log " + number + ".txt", number + "\n");
+        Engine.Pause(true);
+
+        Assert.Equal(new[] { "Log 100.txt", "Log 101.txt", "Log 97.txt", "Log 98.txt", "Log 99.txt" }, Names());
+        Assert.StartsWith("97\n98\n99\n100\n==========SESSION STARTED ON ", Encoding.ASCII.GetString(collector.CalculateBytes()));
+    }
+
+    static string[] Names()
+    {
+        string[] names = Directory.GetFiles(LogFolder()).Select(Path.GetFileName).ToArray();
+        Array.Sort(names, StringComparer.Ordinal);
+        return names;
     }
 
     [Fact]

@@ -1,4 +1,5 @@
 using System;
+using AudienceNetwork;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -30,10 +31,18 @@ public class NativeAdClassTests
     }
 
     [Fact]
-    public void LoadedAdFromTheSecondStartShowsUpperCased()
+    public void AdLoadedFromTheSecondStartShowsUpperCasedWithoutTheCrossPromoLink()
     {
         NativeAdClass panel = Panel(2);
+        BannerAndInterstital.Instance.nativeAd = new NativeAd("loading");
+        panel.gameObject.SetActive(false);
+        panel.gameObject.SetActive(true);
         Play.Seconds(0.3f);
+        Assert.Equal("Play now", panel.callToAction.text);
+
+        BannerAndInterstital.Instance.nativeAd.LoadAd();
+        Play.Seconds(0.3f);
+        Assert.Empty(Play.Output(panel.callToActionButton.onClick.Invoke));
 
         Assert.Equal("TEST AD", panel.title.text);
         Assert.Equal("INSTALL NOW", panel.callToAction.text);

@@ -60,12 +60,17 @@ public class RateUsTests
     }
 
     [Fact]
-    public void RemindMeLaterReturnsToTheSettingsItWasOpenedFrom()
+    public void RemindMeLaterAndExitReturnToTheSettingsItWasOpenedFrom()
     {
         RateUs rateUs = Window(true);
         rateUs.RemindMeLater();
         Assert.True(rateUs.gameControllerMenu.menus.world.activeSelf);
         Assert.True(rateUs.gameControllerMenu.menus.settingsSub.activeSelf);
+
+        rateUs = Window(true);
+        rateUs.ClickOnExitRateUs();
+        Assert.True(rateUs.gameControllerMenu.menus.settingsSub.activeSelf);
+        Assert.Equal(new[] { true, true }, Interactable(rateUs));
 
         rateUs = Window(false);
         rateUs.RemindMeLater();
