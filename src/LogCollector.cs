@@ -117,7 +117,7 @@ public class LogCollector : MonoBehaviour {
             }
 
             //InsertSessionEnded inserts session ended in a copy of the current log
-            StringBuilder endedLog = InsertSessionEnded(new StringBuilder(log.ToString()));
+            StringBuilder endedLog = InsertSessionEnded(log);
             //After we inserted session ended to the copy, we need to append it to the rest of the logs
             logsBuild.Append(endedLog.ToString());
 
@@ -126,7 +126,7 @@ public class LogCollector : MonoBehaviour {
         else
         {
             //if there is no other logs, log is only current session log
-            StringBuilder endedLog = InsertSessionEnded(new StringBuilder(log.ToString()));
+            StringBuilder endedLog = InsertSessionEnded(log);
 
             return endedLog.ToString();
         }
@@ -135,10 +135,12 @@ public class LogCollector : MonoBehaviour {
     StringBuilder InsertSessionEnded(StringBuilder stringBuilder)
     {
         time = DateTime.Now.ToString(DATETIMEFORMAT);
-        // Inserts before the last character, which is the trailing newline of the last entry; with
-        // an empty builder this index would be negative.
-        stringBuilder.Insert(log.Length - 1, SEPPARATOR + SESSIONENDEDON + time + SEPPARATOR);
-        return stringBuilder;
+        // Inserts into a copy, so the current log keeps no marker, before the last character, which
+        // is the trailing newline of the last entry; with an empty builder this index would be
+        // negative.
+        StringBuilder endedLog = new StringBuilder(stringBuilder.ToString());
+        endedLog.Insert(log.Length - 1, SEPPARATOR + SESSIONENDEDON + time + SEPPARATOR);
+        return endedLog;
     }
 
     /// <summary>
@@ -186,7 +188,7 @@ public class LogCollector : MonoBehaviour {
             zero = string.Empty;
 
         //InsertSessionEnded inserts session ended in a copy of the current log
-        StringBuilder endedLog = InsertSessionEnded(new StringBuilder(log.ToString()));
+        StringBuilder endedLog = InsertSessionEnded(log);
 
         // At five or more files the oldest in number order is deleted before writing the new one.
         if (logsLenght < 5)
