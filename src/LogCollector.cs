@@ -15,7 +15,7 @@ public class LogCollector : MonoBehaviour {
     private StringBuilder log;
     private string time;
     private readonly string FOLDERNAME = "/Logs/";
-    private readonly string SEPPARATOR = "==========";
+    private readonly string SEPARATOR = "==========";
     private readonly string DATETIMEFORMAT = "dd-MM-yyyy h:mm";
     private readonly string SESSIONENDEDON = "SESSION ENDED ON ";
     private readonly string TEXTEXTENSION = ".txt";
@@ -30,7 +30,7 @@ public class LogCollector : MonoBehaviour {
 
         PrepareStringBuilderForLogging();
 
-        ChoseApplicationDataPath();
+        ChooseApplicationDataPath();
 
         CreateLogFolder();
 
@@ -42,10 +42,10 @@ public class LogCollector : MonoBehaviour {
         time = DateTime.Now.ToString(DATETIMEFORMAT);
 
         log = new StringBuilder();
-        log.Append(SEPPARATOR + "SESSION STARTED ON " + time + SEPPARATOR + Environment.NewLine);
+        log.Append(SEPARATOR + "SESSION STARTED ON " + time + SEPARATOR + Environment.NewLine);
     }
 
-    void ChoseApplicationDataPath()
+    void ChooseApplicationDataPath()
     {
         applicationDataPath = Application.persistentDataPath;
     }
@@ -58,14 +58,14 @@ public class LogCollector : MonoBehaviour {
 
     void StartLoggingCallbacks()
     {
-        Application.logMessageReceived += handleLog;
+        Application.logMessageReceived += HandleLog;
     }
 
     /// <summary>
     /// Exceptions get their message on its own line without the type prefix; every entry is
     /// followed by its stack trace.
     /// </summary>
-    void handleLog(string logString, string stackTrace, LogType logType)
+    void HandleLog(string logString, string stackTrace, LogType logType)
     {
         //this condition is needed because stackTrace has only exception in Trace.
         //But Exception message is logged on logging, too.
@@ -80,9 +80,7 @@ public class LogCollector : MonoBehaviour {
     public byte[] CalculateBytes()
     {
         // ASCII turns non-ASCII characters into question marks.
-        byte[] bytes = Encoding.ASCII.GetBytes(BuildLog());
-
-        return bytes;
+        return Encoding.ASCII.GetBytes(BuildLog());
     }
 
     /// <summary>
@@ -110,10 +108,7 @@ public class LogCollector : MonoBehaviour {
         {
             for(int i = 0; i < logsCount; i++)
             {
-                if(i == 0)
-                    logsBuild.Append(File.ReadAllText(logsPaths[i]));
-                else
-                    logsBuild.Append(File.ReadAllText(logsPaths[i]));    
+                logsBuild.Append(File.ReadAllText(logsPaths[i]));
             }
 
             //InsertSessionEnded inserts session ended in a copy of the current log
@@ -139,7 +134,7 @@ public class LogCollector : MonoBehaviour {
         // is the trailing newline of the last entry; with an empty builder this index would be
         // negative.
         StringBuilder endedLog = new StringBuilder(stringBuilder.ToString());
-        endedLog.Insert(log.Length - 1, SEPPARATOR + SESSIONENDEDON + time + SEPPARATOR);
+        endedLog.Insert(log.Length - 1, SEPARATOR + SESSIONENDEDON + time + SEPARATOR);
         return endedLog;
     }
 
@@ -167,11 +162,11 @@ public class LogCollector : MonoBehaviour {
     /// </summary>
     int GetLogNumber(string[] logsPaths)
     {
-        int logsLenght = logsPaths.Length;
+        int logsLength = logsPaths.Length;
         int logNumber;
 
-        if (logsLenght > 0)
-            logNumber = int.Parse(Path.GetFileName(logsPaths[logsLenght - 1]).Split(' ')[1].Replace(TEXTEXTENSION, string.Empty));
+        if (logsLength > 0)
+            logNumber = int.Parse(Path.GetFileName(logsPaths[logsLength - 1]).Split(' ')[1].Replace(TEXTEXTENSION, string.Empty));
         else
             logNumber = 0;
 
@@ -180,7 +175,7 @@ public class LogCollector : MonoBehaviour {
 
     void WriteLogText(int logNumber, string[] logsPaths)
     {
-        int logsLenght = logsPaths.Length;
+        int logsLength = logsPaths.Length;
         string zero = "0";
 
         // Pads with a zero below 10 so names sort in order, as "Log 09" then "Log 10".
@@ -191,7 +186,7 @@ public class LogCollector : MonoBehaviour {
         StringBuilder endedLog = InsertSessionEnded(log);
 
         // At five or more files the oldest in number order is deleted before writing the new one.
-        if (logsLenght < 5)
+        if (logsLength < 5)
             File.WriteAllText(applicationDataPath + FOLDERNAME + LOGNAME + zero + (logNumber + 1) + TEXTEXTENSION, endedLog.ToString());
         else
         {
