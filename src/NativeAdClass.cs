@@ -23,7 +23,7 @@ public class NativeAdClass : MonoBehaviour {
     bool isGameObjectRegisteredForImpression;
     bool isCrossPromoPictureShown;
 
-    Coroutine uc;
+    Coroutine updateCoroutine;
 
     /// <summary>
     /// Resets both flags on each enable so the ad registers again or a new cross-promo picture is
@@ -33,10 +33,10 @@ public class NativeAdClass : MonoBehaviour {
     {
         isGameObjectRegisteredForImpression = isCrossPromoPictureShown  = false;
 	    
-        uc = StartCoroutine(UpdateCorutine());
+        updateCoroutine = StartCoroutine(UpdateCoroutine());
     }
 
-    IEnumerator UpdateCorutine()
+    IEnumerator UpdateCoroutine()
     {
         WaitForSeconds delay = new WaitForSeconds(0.1f);
 
@@ -128,11 +128,11 @@ public class NativeAdClass : MonoBehaviour {
         int randomResult = Random.Range(0, crossPromoImagesLength);
 
         string[] gamesNatives = new string[] { GeneralSettings.gameOneNativeInfo.ToLower(), GeneralSettings.gameTwoNativeInfo.ToLower(), GeneralSettings.gameThreeNativeInfo.ToLower(), GeneralSettings.gameFourNativeInfo.ToLower() };
-        string thisGameExtension = GeneralSettings.GameName.ToLower();
+        string thisGameName = GeneralSettings.GameName.ToLower();
 
         // Rerolls while the pick is this game itself; if every entry matched, this would loop
         // forever.
-        while(gamesNatives[randomResult].Contains(thisGameExtension))
+        while(gamesNatives[randomResult].Contains(thisGameName))
         {
             randomResult = Random.Range(0, crossPromoImagesLength);
         }
@@ -142,8 +142,8 @@ public class NativeAdClass : MonoBehaviour {
 
     void OnDestroy()
     {
-        if(uc != null)
-            StopCoroutine(uc);
+        if(updateCoroutine != null)
+            StopCoroutine(updateCoroutine);
     }
 
     void AdChoicesButton()
