@@ -31,7 +31,7 @@ public class LoadingController : MonoBehaviour
 
     AsyncOperation asyncOperation;
 
-    bool startLevel11to15;
+    bool isDownloadedLevel;
 
     int numberOfSceneToLoad;
 
@@ -39,7 +39,7 @@ public class LoadingController : MonoBehaviour
 
     float errorTimer;
     float previousProgress;
-    bool errorBool;
+    bool errorShown;
 
     AssetsController assetController;
 
@@ -100,7 +100,7 @@ public class LoadingController : MonoBehaviour
             //tutorial is always local
             if (GeneralSettings.isTutorial == 0)
             {
-                startLevel11to15 = false;
+                isDownloadedLevel = false;
                 asyncOperation = SceneManager.LoadSceneAsync("Tutorial");
             }
             else
@@ -108,7 +108,7 @@ public class LoadingController : MonoBehaviour
                     //levels up to 9 (or all levels when testing) are loaded locally
                     if ((GeneralSettings.currentLevel <= 9) || (Variables.testLocalLevelsStatic))
                     {
-                        startLevel11to15 = false;
+                        isDownloadedLevel = false;
 
                         // Even levels show the regular intro, odd levels the time attack one.
                         if (GeneralSettings.currentLevel % 2 == 0)
@@ -127,7 +127,7 @@ public class LoadingController : MonoBehaviour
                     }
                     else
                     {
-                        startLevel11to15 = true;
+                        isDownloadedLevel = true;
 
                             if (GeneralSettings.currentLevel % 2 == 0)
                             {
@@ -169,7 +169,7 @@ public class LoadingController : MonoBehaviour
         if (asyncOperation != null)
             asyncOperation.allowSceneActivation = false;
 
-        if (startLevel11to15)
+        if (isDownloadedLevel)
         {
             // Download progress 0..1 fills only the first half of the bar, so 0.6 shows 30%.
             while (GameObject.FindGameObjectWithTag(assetsControllerString).GetComponent<AssetsController>().downloadingProgress != 1)
@@ -195,7 +195,7 @@ public class LoadingController : MonoBehaviour
             }
         }
 
-        if (startLevel11to15)
+        if (isDownloadedLevel)
         {
             while (assetController.decompressionProgress < 100f)
             {
@@ -204,7 +204,7 @@ public class LoadingController : MonoBehaviour
                 loadingText.Set(string.Format(LanguageManager.loading + "... " + (loadingFill.fillAmount * 100f).ToString("F0") + "%"));
 
                 // If progress stays unchanged for more than 7 seconds, the cached level files are
-                // deleted, an error is shown and the menu is loaded after 2 seconds; errorBool
+                // deleted, an error is shown and the menu is loaded after 2 seconds; errorShown
                 // makes this happen once.
                 if(previousProgress == assetController.decompressionProgress)
                 {
@@ -212,9 +212,9 @@ public class LoadingController : MonoBehaviour
                         errorTimer += Time.deltaTime;
                     else
                     {
-                        if(!errorBool)
+                        if(!errorShown)
                         {
-                            errorBool = true;
+                            errorShown = true;
 
                             DeleteLevel(numberOfSceneToLoad);
 
@@ -250,9 +250,9 @@ public class LoadingController : MonoBehaviour
                         errorTimer += Time.deltaTime;
                     else
                     {
-                        if(!errorBool)
+                        if(!errorShown)
                         {
-                            errorBool = true;
+                            errorShown = true;
 
                             DeleteLevel(numberOfSceneToLoad);
                             
@@ -307,7 +307,7 @@ public class LoadingController : MonoBehaviour
             yield return null;
         }
 
-        startLevel11to15 = false;
+        isDownloadedLevel = false;
 
         loadingText.Set(string.Format(LanguageManager.loading + "... 100%"));
         
@@ -341,10 +341,10 @@ public class LoadingController : MonoBehaviour
 
     public void LoadBackToMenu()
     {
-        StartCoroutine("LoadBackToMenuCoroutinue");
+        StartCoroutine("LoadBackToMenuCoroutine");
     }
 
-    IEnumerator LoadBackToMenuCoroutinue()
+    IEnumerator LoadBackToMenuCoroutine()
     {
         asyncOperation = SceneManager.LoadSceneAsync(Variables.menuSceneString);
 
