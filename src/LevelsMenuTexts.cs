@@ -44,14 +44,14 @@ public class LevelsMenuTexts : MonoBehaviour
 
     void Start()
     {
-        SetLanguageInLelves();
+        SetLanguageInLevels();
     }
 
     /// <summary>
     /// Tutorial and normal levels use different sets of texts; fields not assigned in a branch are
     /// not needed in that mode and may be left unset in the scene.
     /// </summary>
-    void SetLanguageInLelves()
+    void SetLanguageInLevels()
     {
         // Reloads the language data first so every field below reads strings for the current
         // language.
