@@ -8,8 +8,6 @@ public class RewardVideoManager : MonoBehaviour {
 
     public static RewardVideoManager Instance { get; private set; }
 
-    static RewardVideoManager _instance;
-
     GameObject coinsWin;
     Animator coinsWinAnimator;
     TextExtender coinsWinText;
